@@ -7,23 +7,10 @@ using System.Security.Cryptography;
 
 using Bentley.MstnPlatformNET;
 using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.DataPoint;
-using Bentley.DgnPlatformNET.Elements;
-using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.MstnPlatform.ECPresentationUI;
-using Bentley.DgnPlatformNET.MstnPlatform;
-using Bentley.GeometryNET;
 using Bentley.ECObjects.Instance;
-using Bentley.ECN.Exceptions;
 using Bentley.ECObjects;
-using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence;
 using Bentley.Building.Mechanical;
-using Bentley.Building.Mechanical.AutoAssemblyContexts;
-using C = Bentley.Building.Mechanical.Components.Core;
-using E = Bentley.Building.Mechanical.Components.Equipment;
-using W = Bentley.Building.Mechanical.Components.Piping;
-using H = Bentley.Building.Mechanical.Components.HVAC;
 using B = Bentley.Building.Mechanical.Api;
 
 #region APIs moved from other files to allow partitioned tracing
@@ -370,6 +357,39 @@ internal static unsafe void HVACGlobals_free()
     if (lpd != null)
         dlmSystem_mdlFree((void*)lpd);
     lpd = null;
+}
+
+internal static unsafe void HVACGlobals_set(hvacglobals* globals)
+{
+    *lpd = *globals;
+}
+
+internal static unsafe ushort HVACGlobals_getDiscipline()
+{
+    return lpd->discipline;
+}
+
+internal static unsafe void HVACGlobals_setDiscipline(ushort discipline)
+{
+    lpd->discipline = discipline;
+}
+
+internal static unsafe BreakTypeEnum HVACGlobals_getBreakType()
+{
+    return lpd->breakType;
+}
+
+/// <summary>
+/// The first bit of bitmask1 marks preferences that were read in.
+/// </summary>
+internal static unsafe bool HVACGlobals_getPrefsInitialized()
+{
+    return 0 != (lpd->bitmask1 & 0x1);
+}
+
+internal static unsafe DisciplineSwitchCapacityEnum swt()
+{
+    return lpd->switchCapacity;
 }
 
 internal static DisciplineSwitchCapacityEnum HVACGlobals_getAllowDisciplineSwitchCapacity()
@@ -826,7 +846,7 @@ internal static ICorneringOption getCorneringOption(int objectKey, bool usePipeB
             // Any angle other than exactly "90" selects the 45 degree stock elbow. A 90 degree
             // angle keeps the default stock elbow.
             if ("90" != angleValue.StringValue)
-                elbowOption.StockElbow = Bentley.Building.Mechanical.StockElbowEnum.STOCKELBOW_45;
+                elbowOption.StockElbow = StockElbowEnum.STOCKELBOW_45;
         }
         return elbowOption;
     }

@@ -1,7 +1,7 @@
 using Bentley.Building.Mechanical.Api;
 using Bentley.Building.Mechanical.Components;
 using Bentley.Building.Mechanical.CommonHandler.EventConveyer;
-using Bentley.DgnPlatform;
+using Bentley.DgnPlatformNET;
 using Bentley.ECObjects.Instance;
 using OPMCommon;
 using System;

@@ -450,6 +450,17 @@ namespace Bentley.Building.Mechanical
             }
 
         /// <summary>
+        /// Event Handler for the allowable length textbox losing focus.
+        /// The length is kept in units of resolution; text that is no number gives 0.
+        /// </summary>
+        /// <param name="Object">Sending object of type System.Windows.Forms.TextBox</param>
+        /// <param name="EventArgs">Event Arguments</param>
+        private void OnLostFocus(Object sender, System.EventArgs eventArgsIn)
+            {
+            global::HVACGlobals.MaximumFlexLength = AllowableLength * Bentley.MstnPlatformNET.Session.UorPerMaster;
+            }
+
+        /// <summary>
         /// Event Handler for handling the drop down list closing.
         /// </summary>
         /// <param name="Object">Sending object of type System.Windows.Forms.ComboBox</param>
@@ -592,6 +603,16 @@ namespace Bentley.Building.Mechanical
                 if(0 == (int)global::HVACGlobals.HookupAngle)
                     global::HVACGlobals.HookupAngle = this.CurrentAngle;
                 }
+            }
+
+        /// <summary>
+        /// Show a length in units of resolution in the active model's master units
+        /// </summary>
+        /// <param name="uors">length in units of resolution</param>
+        /// <return>the length in master units</return>
+        private string UorsToString(double uors)
+            {
+            return (uors / Bentley.MstnPlatformNET.Session.UorPerMaster).ToString();
             }
 
         /// <summary>
