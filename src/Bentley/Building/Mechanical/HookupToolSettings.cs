@@ -561,11 +561,13 @@ namespace Bentley.Building.Mechanical
                     // are never fetched.
                     xmlReader.XmlResolver = null;
                     _cboAngle.Items.Clear();
-                    while(xmlReader.Read())
+                    while(!xmlReader.EOF)
                         {
-                        // ReadElementString moves the reader past the element. Every Angle element
-                        // is still visited, because the loop's next Read continues from there.
-                        if(xmlReader.Name.Equals(@"Angle"))
+                        // ReadElementString moves the reader past the element onto the next node,
+                        // so only other nodes are stepped over with Read.
+                        if(!xmlReader.Name.Equals(@"Angle"))
+                            xmlReader.Read();
+                        else
                             {
                             string strTemp = xmlReader.ReadElementString(@"Angle");
                             double dTemp = 0.0;
