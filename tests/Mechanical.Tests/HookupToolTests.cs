@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Bentley.Building.Mechanical;
 using Bentley.Building.Mechanical.Api;
@@ -278,6 +280,37 @@ namespace Mechanical.Tests
             Assert.Equal(-1, dialog.TerminalDevicePortSelectedIndex);
             Assert.False(ports.Enabled);
             Assert.Equal(new[] { 1 }, raised);
+        }
+
+        static int DarkestPixel(HookupToolSettings dialog, ComboBox ports, int index, DrawItemState state)
+        {
+            using (Bitmap bitmap = new Bitmap(150, 20))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.Clear(Color.White);
+                typeof(HookupToolSettings).GetMethod("OnDrawItem", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(dialog, new object[] { ports, new DrawItemEventArgs(graphics, ports.Font, new Rectangle(0, 0, 150, 20), index, state) });
+                int darkest = 255;
+                for (int x = 0; x < bitmap.Width; x++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                        darkest = Math.Min(darkest, bitmap.GetPixel(x, y).R);
+                return darkest;
+            }
+        }
+
+        [Fact]
+        public void FlexibleTypeDrawsInvalidPortsGrayAndMovesOffThem()
+        {
+            HVACGlobals.HookupType = HookupTypeEnum.Flexible;
+            HookupToolSettings dialog = Dialog();
+            ComboBox ports = Find<ComboBox>(dialog, "_cboTerminalPort");
+            dialog.LoadTerminalDevicePorts(new List<Port> { NewPort("Rect", "RECT_PORT", "RECT"), NewPort("Flex", "ROUND_GAS_PORT", "ROUND"), NewPort("Oval", "OVAL_PORT", "ROUND") });
+
+            Assert.Equal(Color.Gray.R, DarkestPixel(dialog, ports, 0, DrawItemState.None));
+            Assert.InRange(DarkestPixel(dialog, ports, 1, DrawItemState.None), 0, Color.Gray.R - 1);
+            ports.SelectedIndex = 2;
+            DarkestPixel(dialog, ports, 2, DrawItemState.Selected);
+            Assert.Equal(1, ports.SelectedIndex);
         }
 
         [Fact]
