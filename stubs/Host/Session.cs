@@ -105,7 +105,7 @@ namespace Bentley.MstnPlatformNET
             return true;
         }
 
-        public static unsafe void SendCommand(ulong command, string taskId)
+        public static void SendCommand(ulong command, string taskId)
         {
             Report(string.Format("command sent: 0x{0:X16} to {1}", command, taskId));
         }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using Bentley.Building.Mechanical;
 using Bentley.Building.Mechanical.Api;
 using Bentley.Building.Mechanical.CommonHandler.EventConveyer;
@@ -185,7 +187,7 @@ namespace Mechanical.Tests
                 state.Set("AUTOFIT_BEND_RADIUS", "9");
 
                 helper.RestoreOptions();
-                Assert.Equal(new[] { "1", 2.5.ToString(), "0", "1", "2", "True" }, new[] { state["AUTOFIT_CORNER_OPTION"].Value, state["AUTOFIT_BEND_RADIUS"].Value, state["AUTOFIT_BEND_RADIUS_FACTOR"].Value, state["AUTOFIT_BEND_LENGTH_TO"].Value, state["AUTOFIT_BEND_LENGTH_AFTER"].Value, state["AUTOFIT_BEND_WELD"].Value });
+                Assert.Equal(new[] { "1", "2.5", "0", "1", "2", "True" }, new[] { state["AUTOFIT_CORNER_OPTION"].Value, state["AUTOFIT_BEND_RADIUS"].Value, state["AUTOFIT_BEND_RADIUS_FACTOR"].Value, state["AUTOFIT_BEND_LENGTH_TO"].Value, state["AUTOFIT_BEND_LENGTH_AFTER"].Value, state["AUTOFIT_BEND_WELD"].Value });
 
                 state.Set("AUTOFIT_ELBOW_RADIUS", "Unknown");
                 state.Set("AUTOFIT_ELBOW_ANGLE", "45");
@@ -205,6 +207,30 @@ namespace Mechanical.Tests
             finally
             {
                 fittings.ElbowRadiusTypes.Clear();
+            }
+        }
+
+        [Fact]
+        public void BendValuesRestoreOnACommaDecimalCulture()
+        {
+            ToolStateInstanceContainer state = BMECApi.Instance.ToolStateInstanceContainer;
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                state.Set("AUTOFIT_CORNER_OPTION", "1");
+                state.Set("AUTOFIT_BEND_RADIUS", "0");
+                new BendCorneringOption { Radius = 1.5 }.SetOverrides();
+                CorneringOptionsHelper helper = new CorneringOptionsHelper();
+
+                helper.SetOptions(new ElbowCorneringOption());
+                helper.RestoreOptions();
+
+                Assert.Equal("1.5", state["AUTOFIT_BEND_RADIUS"].Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 using Bentley.ApplicationFramework.Interfaces;
@@ -92,31 +93,29 @@ namespace Bentley.Building.Mechanical
             IToolStateInstance radiusInstance = stateContainer["AUTOFIT_BEND_RADIUS"];
             if (null != radiusInstance)
             {
-                // ToString uses the current culture here, while the helper parses with the
-                // invariant culture. On a comma-decimal culture, for example 1,5, the read-back
-                // fails and gives 0.0.
-                radiusInstance.Value = _radius.ToString ();
+                // Written in the invariant culture, which the helper parses with.
+                radiusInstance.Value = _radius.ToString (CultureInfo.InvariantCulture);
             }
 
             //set radius factor override
             IToolStateInstance radiusFactorInstance = stateContainer["AUTOFIT_BEND_RADIUS_FACTOR"];
             if (null != radiusFactorInstance)
             {
-                radiusFactorInstance.Value = _radiusFactor.ToString();
+                radiusFactorInstance.Value = _radiusFactor.ToString(CultureInfo.InvariantCulture);
             }
 
             //set length to bend override
             IToolStateInstance lengthToBendInstance = stateContainer["AUTOFIT_BEND_LENGTH_TO"];
             if (null != lengthToBendInstance)
             {
-                lengthToBendInstance.Value = _lengthToBend.ToString();
+                lengthToBendInstance.Value = _lengthToBend.ToString(CultureInfo.InvariantCulture);
             }
 
             //set length after bend override
             IToolStateInstance lengthAfterBendInstance = stateContainer["AUTOFIT_BEND_LENGTH_AFTER"];
             if (null != lengthAfterBendInstance)
             {
-                lengthAfterBendInstance.Value = _lengthAfterBend.ToString();
+                lengthAfterBendInstance.Value = _lengthAfterBend.ToString(CultureInfo.InvariantCulture);
             }
 
             //set place weld option override
