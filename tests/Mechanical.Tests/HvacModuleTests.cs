@@ -161,6 +161,16 @@ namespace Mechanical.Tests
             Assert.Equal(1, (int)_start.Globals->discipline);
         }
 
+        [Fact]
+        public unsafe void SetActiveDisciplineKeyinIgnoresATextThatIsNoNumber()
+        {
+            _start.Globals->switchCapacity = DisciplineSwitchCapacityEnum.BMECH_DSC_ALWAYS;
+            _start.Globals->discipline = 0;
+            Session.RunKeyin("bmechCmd_setActiveDiscipline x");
+            Assert.Equal(BMdDiscipline.HVAC, Api.NetworkSysInfo.DisciplineEnum);
+            Assert.Equal(0, (int)_start.Globals->discipline);
+        }
+
         // switchedAfter 0x55: *pSwitched is left unwritten.
         [Theory]
         [InlineData(0, 0, 1, false, false, 0x55, 0)]

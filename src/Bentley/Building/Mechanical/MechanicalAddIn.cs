@@ -32,7 +32,7 @@ namespace Bentley.Building.Mechanical
             Session.AddKeyin("hvacManip_breakDuct", unparsed => Module1.hvacManip_breakDuct());
             Session.AddKeyin("hvacManip_joinDuct", unparsed => Module1.hvacManip_joinDuct());
             Session.AddKeyin("hvacManip_applySlope", unparsed => Module1.hvacManip_applySlope());
-            Session.AddKeyin("bmechCmd_setActiveDiscipline", unparsed => Module1.bmechCmd_setActiveDiscipline(ushort.Parse(unparsed)));
+            Session.AddKeyin("bmechCmd_setActiveDiscipline", unparsed => { ushort discipline; if (ushort.TryParse(unparsed, out discipline)) Module1.bmechCmd_setActiveDiscipline(discipline); });
 
             Session.UnloadHook = reason => Module1.hvacApp_onUnload((UnloadProgramReason)reason);
             Session.ModelChangedHook = (modelRef, changeType) => Module1.hvacApp_onModelChanged(modelRef, (ModelChangeType)changeType);
