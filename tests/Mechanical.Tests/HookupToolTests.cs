@@ -271,7 +271,7 @@ namespace Mechanical.Tests
             Assert.Equal(1, dialog.TerminalDevicePortSelectedIndex);
 
             dialog.LockTerminalDevicePort = true;
-            Assert.False(dialog.LockTerminalDevicePort);
+            Assert.True(dialog.LockTerminalDevicePort);
             dialog.AngleProcessing = false;
             Assert.False(Find<ComboBox>(dialog, "_cboAngle").Parent.Enabled);
             Assert.Equal(0, Find<ComboBox>(dialog, "_cboAngle").SelectedIndex);

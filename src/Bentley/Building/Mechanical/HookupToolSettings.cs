@@ -116,7 +116,7 @@ namespace Bentley.Building.Mechanical
             this._cboAngle.Name = "_cboAngle";
             this._cboAngle.Size = new System.Drawing.Size(50, 13);
             LoadAnglesFromXML();
-            this._cboAngle.Text = ((int)global::HVACGlobals.HookupAngle).ToString();
+            this._cboAngle.Text = global::HVACGlobals.HookupAngle.ToString();
             _cboAngle.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this._cboAngle.SelectedIndexChanged += new System.EventHandler(this.OnSelectedIndexChanged);
 
@@ -549,6 +549,7 @@ namespace Bentley.Building.Mechanical
         /// </summary>
         private void LoadAnglesFromXML()
             {
+            XmlTextReader xmlReader = null;
             try
                 {
                 Bentley.Building.Mechanical.Api.BMECApi api = Bentley.Building.Mechanical.Api.BMECApi.Instance;
@@ -556,7 +557,7 @@ namespace Bentley.Building.Mechanical
                 string path = Bentley.Building.Mechanical.Api.BMECInstanceManager.FindConfigVariableName("OPM_HOOKUP_TOOL_ANGLES_FILE");
                 if(!String.IsNullOrEmpty(path))
                     {
-                    XmlTextReader xmlReader = new XmlTextReader(path);
+                    xmlReader = new XmlTextReader(path);
                     // External resolution is turned off, so DTDs and entities in the angles file
                     // are never fetched.
                     xmlReader.XmlResolver = null;
@@ -576,7 +577,6 @@ namespace Bentley.Building.Mechanical
                                 _cboAngle.Items.Add(strTemp);
                             }
                         }
-                    xmlReader.Close();
                     }
                 //Default to add 90 if there is nothing loaded in
                 if(0 == _cboAngle.Items.Count)
@@ -600,7 +600,10 @@ namespace Bentley.Building.Mechanical
                 // Runs on success and failure alike, so the combo always has a selection. The load
                 // above always leaves at least one item, either from the file or the "90"
                 // fallback, so index 0 is valid. A stored angle of 0 is taken as unset and
-                // replaced by the first listed angle.
+                // replaced by the first listed angle. The reader is closed here, so a file that
+                // fails partway is not left open.
+                if(null != xmlReader)
+                    xmlReader.Close();
                 _cboAngle.SelectedIndex = 0;
                 if(0 == (int)global::HVACGlobals.HookupAngle)
                     global::HVACGlobals.HookupAngle = this.CurrentAngle;
@@ -804,17 +807,17 @@ namespace Bentley.Building.Mechanical
 
         #region Public Properties
         /// <summary>
-        /// Get/Set the enabled value of the _cboTerminalPort combo box
+        /// Get/Set whether the _cboTerminalPort combo box is locked, that is not enabled
         /// </summary>
         public bool LockTerminalDevicePort
             {
-            get { return _cboTerminalPort.Enabled; }
+            get { return !_cboTerminalPort.Enabled; }
             set
                 {
                 if(1 != _cboTerminalPort.Items.Count)
                     {
                     // Setting this to true disables the combo, so the value is the inverse of
-                    // Enabled, which the getter returns.
+                    // Enabled, as the getter also reads it.
                     byte bEnabled = !value ? (byte)1 : (byte)0;
                     _cboTerminalPort.Enabled = (bEnabled != 0);
                     }
@@ -952,7 +955,7 @@ namespace Bentley.Building.Mechanical
 
                 this._ckbUseFence.Checked = checkFence;
                 this._ckbUseFence.Enabled = isFenceDefined;
-                this._cboFence.Enabled = isFenceDefined;
+                this._cboFence.Enabled = checkFence;
 
                 // While the selection tool is active, the angle and port group starts disabled.
                 if(this._grpBottom.Enabled && isSelectToolActive)
@@ -987,6 +990,10 @@ namespace Bentley.Building.Mechanical
                 {
                 try
                     {
+                    System.Windows.Forms.ToolTip toolTip = (null != _cboTerminalPort) ? _cboTerminalPort.Tag as System.Windows.Forms.ToolTip : null;
+                    if(null != toolTip)
+                        toolTip.Dispose();
+
                     if(null != _portInfoList)
                         {
                         this.ClearHelper();
