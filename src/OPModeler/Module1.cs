@@ -14,32 +14,32 @@ internal partial class Module1
 	/// <summary>
 	/// The WString is passed on as a wstring with a second argument of 0.
 	/// </summary>
-	internal unsafe static void nei(WString* d)
+	internal unsafe static void DestroyWString(WString* d)
 	{
 		Module1.nex((Bentley.Bstdcxx.wstring*)d, 0L);
 	}
 
 	/// <summary>
-	/// nej and neh both return d, so calls can be chained. They differ only in whether neu or net
-	/// is called.
+	/// AssignWString and CopyWString both return d, so calls can be chained. They differ only in
+	/// whether neu or net is called.
 	/// </summary>
-	internal unsafe static WString* nej(WString* d, WString* source)
+	internal unsafe static WString* AssignWString(WString* d, WString* source)
 	{
 		Module1.neu((Bentley.Bstdcxx.wstring*)d, (Bentley.Bstdcxx.wstring*)source);
 		return d;
 	}
 
-	internal unsafe static WString* neh(WString* d, WString* source)
+	internal unsafe static WString* CopyWString(WString* d, WString* source)
 	{
 		Module1.net((Bentley.Bstdcxx.wstring*)d, (Bentley.Bstdcxx.wstring*)source);
 		return d;
 	}
 
-	internal unsafe static void nem(std.allocator_char* d)
+	internal unsafe static void DestroyCharAllocator(std.allocator_char* d)
 	{
 	}
 
-	internal unsafe static void nen(std.string_val._Bxty* d)
+	internal unsafe static void DestroyStringBuffer(std.string_val._Bxty* d)
 	{
 	}
 
@@ -47,13 +47,13 @@ internal partial class Module1
 	/// This is a scan callback. callbackArg must point to a CBMIdList, and each element reached
 	/// adds its model and element ID to that list via nge. It always returns 0.
 	/// </summary>
-	internal unsafe static int nfx(ElementRefBase* elemRef, void* callbackArg, ScanCriteria* scP)
+	internal unsafe static int AddElementToIdList(ElementRefBase* elemRef, void* callbackArg, ScanCriteria* scP)
 	{
 		Module1.nge((CBMIdList*)callbackArg, Module1.mdlScanCriteria_getModel(scP), Module1.elementRef_getElemID(elemRef));
 		return 0;
 	}
 
-	internal unsafe static void ngb(CBMIdList* d)
+	internal unsafe static void DestroyIdList(CBMIdList* d)
 	{
 		Module1.ngc(d);
 	}
@@ -75,7 +75,7 @@ internal partial class Module1
         Module1.nhf(pOrigin, pOrientation, 0, num, (uint)(index % 4 + 3));
     }
 
-	internal unsafe static BaseType2Handler* nii()
+	internal unsafe static BaseType2Handler* GetBaseType2Handler()
 	{
 		return Module1.saz();
 	}
@@ -84,12 +84,12 @@ internal partial class Module1
 	/// The bool is marshalled as one byte to match the native bool size.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool nij(BaseType2Handler* d, ElementHandle* abc, ExposeChildrenReason reason)
+	internal unsafe static bool BaseType2Handler_ExposeChildren(BaseType2Handler* d, ElementHandle* abc, ExposeChildrenReason reason)
 	{
 		return true;
 	}
 
-	internal unsafe static NozzleHandler* nik()
+	internal unsafe static NozzleHandler* GetNozzleHandler()
 	{
 		return Module1.pit();
 	}
@@ -98,7 +98,7 @@ internal partial class Module1
 	/// Memory goes back through the ref-counted path with its original size. The size must be the
 	/// one used when the memory was allocated.
 	/// </summary>
-	internal unsafe static void nil(void* rawMemory, ulong size)
+	internal unsafe static void DeleteRefCounted(void* rawMemory, ulong size)
 	{
 		Module1.bentleyAllocator_deleteRefCounted(rawMemory, size);
 	}
@@ -106,7 +106,7 @@ internal partial class Module1
     /// <summary>
     /// The sprite is passed on as its ControlPoint base to tnw.
     /// </summary>
-    internal unsafe static void nio(ComponentDragManipulator.ControlArrowSprite* d)
+    internal unsafe static void DestroyControlArrowSprite(ComponentDragManipulator.ControlArrowSprite* d)
     {
         Module1.tnw((PointDragManipulator.ControlPoint*)d);
     }
@@ -114,26 +114,26 @@ internal partial class Module1
 	/// <summary>
 	/// Nozzle manipulators are passed to pfn as their NozzleDragManipulator base.
 	/// </summary>
-	internal unsafe static void niw(AxialElbowNozzleDragManipulator* d)
+	internal unsafe static void DestroyAxialElbowNozzleDragManipulator(AxialElbowNozzleDragManipulator* d)
 	{
 		Module1.pfn((NozzleDragManipulator*)d);
 	}
 
-	internal unsafe static void nkb(AxialNozzleDragManipulator* d)
+	internal unsafe static void DestroyAxialNozzleDragManipulator(AxialNozzleDragManipulator* d)
 	{
 		Module1.pfn((NozzleDragManipulator*)d);
 	}
 
 	/// <summary>
-	/// nlf goes through pfm while nlg goes through pfn, though both take a
-	/// BlockTopNozzleDragManipulator. Keep each one paired with its own call.
+	/// nlf goes through pfm while DestroyBlockTopNozzleDragManipulator goes through pfn, though both
+	/// take a BlockTopNozzleDragManipulator. Keep each one paired with its own call.
 	/// </summary>
 	internal unsafe static void nlf(BlockTopNozzleDragManipulator* d)
 	{
 		Module1.pfm((NozzleDragManipulator*)d);
 	}
 
-	internal unsafe static void nlg(BlockTopNozzleDragManipulator* d)
+	internal unsafe static void DestroyBlockTopNozzleDragManipulator(BlockTopNozzleDragManipulator* d)
 	{
 		Module1.pfn((NozzleDragManipulator*)d);
 	}
@@ -142,7 +142,7 @@ internal partial class Module1
 	/// There is never a custom origin, so the caller is left with its own.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool nmi(PointDragManipulator* d, DPoint3d* origin)
+	internal unsafe static bool PointDragManipulator_GetOrigin(PointDragManipulator* d, DPoint3d* origin)
 	{
 		return false;
 	}
@@ -151,7 +151,7 @@ internal partial class Module1
 	/// There is never a custom normal either, so normal is not written.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool nmj(PointDragManipulator* d, DVec3d* normal)
+	internal unsafe static bool PointDragManipulator_GetNormal(PointDragManipulator* d, DVec3d* normal)
 	{
 		return false;
 	}
@@ -188,7 +188,7 @@ internal partial class Module1
 	/// block hands the same 0x250 bytes back to tog. The size given to toh and to tog must stay the
 	/// same.
 	/// </summary>
-	internal unsafe static ClosureDragManipulator* nms()
+	internal unsafe static ClosureDragManipulator* NewClosureDragManipulator()
 	{
 		ClosureDragManipulator* result2;
 		// This size must match the one passed to tog in the finally block below.
@@ -228,7 +228,7 @@ internal partial class Module1
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal unsafe static void now(ClosureHandler* d)
+	internal unsafe static void DestroyClosureHandler(ClosureHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
@@ -237,15 +237,16 @@ internal partial class Module1
 	/// This caches the result of npc in alb. Each of the small methods after it stores one value in
 	/// its own field the same way.
 	/// </summary>
-	internal static void nox()
+	internal static void InitializeClosureHandler()
 	{
 		Module1.alb = Module1.npc();
 	}
 
 	/// <summary>
-	/// Same allocate, construct and free-on-throw pattern as nms, with 0x250 bytes and nqa.
+	/// Same allocate, construct and free-on-throw pattern as NewClosureDragManipulator, with 0x250
+	/// bytes and nqa.
 	/// </summary>
-	internal unsafe static CrossDragManipulator* nqc()
+	internal unsafe static CrossDragManipulator* NewCrossDragManipulator()
 	{
 		CrossDragManipulator* result2;
 		CrossDragManipulator* ptr = (CrossDragManipulator*)Module1.toh(0x250uL);
@@ -273,12 +274,12 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void nsa(CrossHandler* d)
+	internal unsafe static void DestroyCrossHandler(CrossHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void nsb()
+	internal static void InitializeCrossHandler()
 	{
 		Module1.asd = Module1.nsg();
 	}
@@ -292,52 +293,52 @@ internal partial class Module1
 	/// Component manipulators without their own steps are passed to sdj as their
 	/// ComponentDragManipulator base.
 	/// </summary>
-	internal unsafe static void nvg(EccentricReducerDragManipulator* d)
+	internal unsafe static void DestroyEccentricReducerDragManipulator(EccentricReducerDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void nwg(EccentricReducerHandler* d)
+	internal unsafe static void DestroyEccentricReducerHandler(EccentricReducerHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void nwh()
+	internal static void InitializeEccentricReducerHandler()
 	{
 		Module1.bep = Module1.nwm();
 	}
 
-	internal unsafe static void nxy(ElbowDragManipulator* d)
+	internal unsafe static void DestroyElbowDragManipulator(ElbowDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void nzk(ElbowOffsetDragManipulator* d)
+	internal unsafe static void DestroyElbowOffsetDragManipulator(ElbowOffsetDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void oak(ElbowOffsetHandler* d)
+	internal unsafe static void DestroyElbowOffsetHandler(ElbowOffsetHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void oal()
+	internal static void InitializeElbowOffsetHandler()
 	{
 		Module1.bnx = Module1.oaq();
 	}
 
-	internal unsafe static void ocd(ElbowOutletDragManipulator* d)
+	internal unsafe static void DestroyElbowOutletDragManipulator(ElbowOutletDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void ode(ElbowOutletHandler* d)
+	internal unsafe static void DestroyElbowOutletHandler(ElbowOutletHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void odf()
+	internal static void InitializeElbowOutletHandler()
 	{
 		Module1.btk = Module1.odk();
 	}
@@ -346,7 +347,7 @@ internal partial class Module1
 	/// Same allocate, construct and free-on-throw pattern, here with 0x2D0 bytes. The constructor
 	/// oei takes no second argument, unlike most of the others.
 	/// </summary>
-	internal unsafe static EquipmentDragManipulator* oek()
+	internal unsafe static EquipmentDragManipulator* NewEquipmentDragManipulator()
 	{
 		EquipmentDragManipulator* result2;
 		EquipmentDragManipulator* ptr = (EquipmentDragManipulator*)Module1.toh(0x2D0uL);
@@ -374,12 +375,12 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void ofz(EquipmentHandler* d)
+	internal unsafe static void DestroyEquipmentHandler(EquipmentHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void oga()
+	internal static void InitializeEquipmentHandler()
 	{
 		Module1.cak = Module1.ogf();
 	}
@@ -388,7 +389,7 @@ internal partial class Module1
 	/// Same allocate, construct and free-on-throw pattern with 0x2C8 bytes. ohd is called with the
 	/// pointer only.
 	/// </summary>
-	internal unsafe static FreeformNozzleDragManipulator* ohf()
+	internal unsafe static FreeformNozzleDragManipulator* NewFreeformNozzleDragManipulator()
 	{
 		FreeformNozzleDragManipulator* result2;
 		FreeformNozzleDragManipulator* ptr = (FreeformNozzleDragManipulator*)Module1.toh(0x2C8uL);
@@ -420,18 +421,18 @@ internal partial class Module1
 	/// ohx runs on the derived object before sdj runs on its ComponentDragManipulator base, so the
 	/// derived part is handled first.
 	/// </summary>
-	internal unsafe static void ohs(FreeformNozzleDragManipulator* d)
+	internal unsafe static void DestroyFreeformNozzleDragManipulator(FreeformNozzleDragManipulator* d)
 	{
 		Module1.ohx(d);
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void oiz(FreeformNozzleHandler* d)
+	internal unsafe static void DestroyFreeformNozzleHandler(FreeformNozzleHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void oja()
+	internal static void InitializeFreeformNozzleHandler()
 	{
 		Module1.chw = Module1.ojf();
 	}
@@ -439,7 +440,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x250 bytes and okd.
 	/// </summary>
-	internal unsafe static GenericDragManipulator* okf()
+	internal unsafe static GenericDragManipulator* NewGenericDragManipulator()
 	{
 		GenericDragManipulator* result2;
 		GenericDragManipulator* ptr = (GenericDragManipulator*)Module1.toh(0x250uL);
@@ -479,48 +480,48 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void olr(GenericHandler* d)
+	internal unsafe static void DestroyGenericHandler(GenericHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void ols()
+	internal static void InitializeGenericHandler()
 	{
 		Module1.cmc = Module1.olx();
 	}
 
-	internal unsafe static void onj(HvacDiffuserDragManipulator* d)
+	internal unsafe static void DestroyHvacDiffuserDragManipulator(HvacDiffuserDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void ooj(HvacDiffuserHandler* d)
+	internal unsafe static void DestroyHvacDiffuserHandler(HvacDiffuserHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void ook()
+	internal static void InitializeHvacDiffuserHandler()
     {
         csb = oop();
     }
 
-	internal unsafe static void oqa(HvacEquipmentDragManipulator* d)
+	internal unsafe static void DestroyHvacEquipmentDragManipulator(HvacEquipmentDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void ora(HvacEquipmentHandler* d)
+	internal unsafe static void DestroyHvacEquipmentHandler(HvacEquipmentHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void orb()
+	internal static void InitializeHvacEquipmentHandler()
 	{
 		Module1.cyh = Module1.org();
 	}
 
 	/// <summary>
-	/// This matches nil: the same release call with the same size rule.
+	/// This matches DeleteRefCounted: the same release call with the same size rule.
 	/// </summary>
 	internal unsafe static void ose(void* rawMemory, ulong size)
 	{
@@ -528,9 +529,9 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The dummy control is passed on the same way as the sprite in nio.
+	/// The dummy control is passed on the same way as the sprite in DestroyControlArrowSprite.
 	/// </summary>
-	internal unsafe static void osg(ComponentDragManipulator.ControlDummy* d)
+	internal unsafe static void DestroyControlDummy(ComponentDragManipulator.ControlDummy* d)
 	{
 		Module1.tnw((PointDragManipulator.ControlPoint*)d);
 	}
@@ -539,7 +540,7 @@ internal partial class Module1
 	/// Fence selection is always refused for this manipulator, whatever the select mode.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool osj(HvacLinearDragManipulator* d, ElementHandle* element, FenceParams* fp, SelectionMode selectMode)
+	internal unsafe static bool HvacLinearDragManipulator_Select(HvacLinearDragManipulator* d, ElementHandle* element, FenceParams* fp, SelectionMode selectMode)
 	{
 		return false;
 	}
@@ -548,7 +549,7 @@ internal partial class Module1
 	/// Same pattern with 0x280 bytes and osh. The size must match the tog call in the finally
 	/// block.
 	/// </summary>
-	internal unsafe static HvacLinearDragManipulator* osl()
+	internal unsafe static HvacLinearDragManipulator* NewHvacLinearDragManipulator()
 	{
 		HvacLinearDragManipulator* result2;
 		HvacLinearDragManipulator* ptr = (HvacLinearDragManipulator*)Module1.toh(0x280uL);
@@ -576,16 +577,16 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void osz(HvacLinearDragManipulator* d, DgnModelRef* modelRef, int value)
+	internal unsafe static void HvacLinearDragManipulator_OnModelChanged(HvacLinearDragManipulator* d, DgnModelRef* modelRef, int value)
 	{
 	}
 
-	internal unsafe static void oup(HvacLinearHandler* d)
+	internal unsafe static void DestroyHvacLinearHandler(HvacLinearHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void ouq()
+	internal static void InitializeHvacLinearHandler()
 	{
 		Module1.dfs = Module1.ouw();
 	}
@@ -594,7 +595,7 @@ internal partial class Module1
 	/// This overload is for a button event and always returns false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool ovw(HvacTrouserDragManipulator* d, ElementHandle* element, DgnButtonEvent* ev, SelectionMode selectMode)
+	internal unsafe static bool HvacTrouserDragManipulator_Select(HvacTrouserDragManipulator* d, ElementHandle* element, DgnButtonEvent* ev, SelectionMode selectMode)
 	{
 		return false;
 	}
@@ -603,7 +604,7 @@ internal partial class Module1
 	/// This overload is for a fence and also always returns false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool ovw(HvacTrouserDragManipulator* d, ElementHandle* element, FenceParams* fp, SelectionMode selectMode)
+	internal unsafe static bool HvacTrouserDragManipulator_Select(HvacTrouserDragManipulator* d, ElementHandle* element, FenceParams* fp, SelectionMode selectMode)
 	{
 		return false;
 	}
@@ -611,7 +612,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x280 bytes and ovu.
 	/// </summary>
-	internal unsafe static HvacTrouserDragManipulator* ovy()
+	internal unsafe static HvacTrouserDragManipulator* NewHvacTrouserDragManipulator()
 	{
 		HvacTrouserDragManipulator* result2;
 		HvacTrouserDragManipulator* ptr = (HvacTrouserDragManipulator*)Module1.toh(0x280uL);
@@ -639,16 +640,16 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void owm(HvacTrouserDragManipulator* d, DgnModelRef* modelRef, int value)
+	internal unsafe static void HvacTrouserDragManipulator_OnModelChanged(HvacTrouserDragManipulator* d, DgnModelRef* modelRef, int value)
 	{
 	}
 
-	internal unsafe static void oyd(HvacTrouserHandler* d)
+	internal unsafe static void DestroyHvacTrouserHandler(HvacTrouserHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void oye()
+	internal static void InitializeHvacTrouserHandler()
     {
 		Module1.dna = Module1.oyj();
 	}
@@ -656,7 +657,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x260 bytes and ozh.
 	/// </summary>
-	internal unsafe static MultiStageDragManipulator* ozj()
+	internal unsafe static MultiStageDragManipulator* NewMultiStageDragManipulator()
 	{
 		MultiStageDragManipulator* result2;
 		MultiStageDragManipulator* ptr = (MultiStageDragManipulator*)Module1.toh(0x260uL);
@@ -684,37 +685,37 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void pbi(MultiStageHandler* d)
+	internal unsafe static void DestroyMultiStageHandler(MultiStageHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void pbj()
+	internal static void InitializeMultiStageHandler()
 	{
 		Module1.dtc = Module1.pbo();
 	}
 
-	internal unsafe static void pda(NestedTeeDragManipulator* d)
+	internal unsafe static void DestroyNestedTeeDragManipulator(NestedTeeDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void pea(NestedTeeHandler* d)
+	internal unsafe static void DestroyNestedTeeHandler(NestedTeeHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void peb()
+	internal static void InitializeNestedTeeHandler()
 	{
 		Module1.dzo = Module1.peg();
 	}
 
-	internal unsafe static void pip(NozzleHandler* d)
+	internal unsafe static void DestroyNozzleHandler(NozzleHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void piq()
+	internal static void InitializeNozzleHandler()
 	{
 		Module1.ejy = Module1.piv();
 	}
@@ -722,7 +723,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x270 bytes and pjt.
 	/// </summary>
-	internal unsafe static OletDragManipulator* pjv()
+	internal unsafe static OletDragManipulator* NewOletDragManipulator()
 	{
 		OletDragManipulator* result2;
 		OletDragManipulator* ptr = (OletDragManipulator*)Module1.toh(0x270uL);
@@ -750,12 +751,12 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void plu(OletHandler* d)
+	internal unsafe static void DestroyOletHandler(OletHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void plv()
+	internal static void InitializeOletHandler()
 	{
 		Module1.ere = Module1.pmb();
 	}
@@ -763,7 +764,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x250 bytes and pmz.
 	/// </summary>
-	internal unsafe static OutletCrossDragManipulator* pnb()
+	internal unsafe static OutletCrossDragManipulator* NewOutletCrossDragManipulator()
 	{
 		OutletCrossDragManipulator* result2;
 		OutletCrossDragManipulator* ptr = (OutletCrossDragManipulator*)Module1.toh(0x250uL);
@@ -791,12 +792,12 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void poz(OutletCrossHandler* d)
+	internal unsafe static void DestroyOutletCrossHandler(OutletCrossHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void ppa()
+	internal static void InitializeOutletCrossHandler()
 	{
 		Module1.exn = Module1.ppf();
 	}
@@ -804,7 +805,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x250 bytes and pqd.
 	/// </summary>
-	internal unsafe static OutletTeeDragManipulator* pqf()
+	internal unsafe static OutletTeeDragManipulator* NewOutletTeeDragManipulator()
 	{
 		OutletTeeDragManipulator* result2;
 		OutletTeeDragManipulator* ptr = (OutletTeeDragManipulator*)Module1.toh(0x250uL);
@@ -832,12 +833,12 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void pse(OutletTeeHandler* d)
+	internal unsafe static void DestroyOutletTeeHandler(OutletTeeHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void psf()
+	internal static void InitializeOutletTeeHandler()
 	{
 		Module1.fdo = Module1.psk();
 	}
@@ -845,7 +846,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x250 bytes and pti.
 	/// </summary>
-	internal unsafe static PipeReturnDragManipulator* ptk()
+	internal unsafe static PipeReturnDragManipulator* NewPipeReturnDragManipulator()
 	{
 		PipeReturnDragManipulator* result2;
 		PipeReturnDragManipulator* ptr = (PipeReturnDragManipulator*)Module1.toh(0x250uL);
@@ -873,22 +874,22 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void pvm(PipeReturnHandler* d)
+	internal unsafe static void DestroyPipeReturnHandler(PipeReturnHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void pvn()
+	internal static void InitializePipeReturnHandler()
 	{
 		Module1.fjj = Module1.pvs();
 	}
 
-	internal unsafe static void pwx(RadialElbowNozzleDragManipulator* d)
+	internal unsafe static void DestroyRadialElbowNozzleDragManipulator(RadialElbowNozzleDragManipulator* d)
 	{
 		Module1.pfn((NozzleDragManipulator*)d);
 	}
 
-	internal unsafe static void pyb(RadialNozzleDragManipulator* d)
+	internal unsafe static void DestroyRadialNozzleDragManipulator(RadialNozzleDragManipulator* d)
 	{
 		Module1.pfn((NozzleDragManipulator*)d);
 	}
@@ -896,7 +897,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x250 bytes and pyz.
 	/// </summary>
-	internal unsafe static ReducerDragManipulator* pzb()
+	internal unsafe static ReducerDragManipulator* NewReducerDragManipulator()
 	{
 		ReducerDragManipulator* result2;
 		ReducerDragManipulator* ptr = (ReducerDragManipulator*)Module1.toh(0x250uL);
@@ -924,12 +925,12 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void qaz(ReducerHandler* d)
+	internal unsafe static void DestroyReducerHandler(ReducerHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void qba()
+	internal static void InitializeReducerHandler()
 	{
 		Module1.fvq = Module1.qbf();
 	}
@@ -937,7 +938,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x268 bytes and qcd.
 	/// </summary>
-	internal unsafe static RingSpacerDragManipulator* qcf()
+	internal unsafe static RingSpacerDragManipulator* NewRingSpacerDragManipulator()
 	{
 		RingSpacerDragManipulator* result2;
 		RingSpacerDragManipulator* ptr = (RingSpacerDragManipulator*)Module1.toh(0x268uL);
@@ -965,17 +966,17 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void qed(RingSpacerHandler* d)
+	internal unsafe static void DestroyRingSpacerHandler(RingSpacerHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void qee()
+	internal static void InitializeRingSpacerHandler()
 	{
 		Module1.gbo = Module1.qej();
 	}
 
-	internal unsafe static void qfo(SkewRadialNozzleDragManipulator* d)
+	internal unsafe static void DestroySkewRadialNozzleDragManipulator(SkewRadialNozzleDragManipulator* d)
 	{
 		Module1.pfn((NozzleDragManipulator*)d);
 	}
@@ -983,7 +984,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x270 bytes and qgm.
 	/// </summary>
-	internal unsafe static SupportDragManipulator* qgo()
+	internal unsafe static SupportDragManipulator* NewSupportDragManipulator()
 	{
 		SupportDragManipulator* result2;
 		SupportDragManipulator* ptr = (SupportDragManipulator*)Module1.toh(0x270uL);
@@ -1011,12 +1012,12 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void qin(SupportHandler* d)
+	internal unsafe static void DestroySupportHandler(SupportHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void qio()
+	internal static void InitializeSupportHandler()
 	{
 		Module1.gkp = Module1.qit();
 	}
@@ -1025,7 +1026,7 @@ internal partial class Module1
 	/// Fence selection always returns false here too.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool qju(TakeoffDragManipulator* d, ElementHandle* element, FenceParams* fp, SelectionMode selectMode)
+	internal unsafe static bool TakeoffDragManipulator_Select(TakeoffDragManipulator* d, ElementHandle* element, FenceParams* fp, SelectionMode selectMode)
 	{
 		return false;
 	}
@@ -1033,7 +1034,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x278 bytes and qjs.
 	/// </summary>
-	internal unsafe static TakeoffDragManipulator* qjw()
+	internal unsafe static TakeoffDragManipulator* NewTakeoffDragManipulator()
 	{
 		TakeoffDragManipulator* result2;
 		TakeoffDragManipulator* ptr = (TakeoffDragManipulator*)Module1.toh(0x278uL);
@@ -1065,7 +1066,7 @@ internal partial class Module1
 	/// Every element is accepted. cantAcceptReason and agenda are left unchanged.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool qlz(ComponentDeleteManipulator* d, ElementHandle* elHandle, WString* cantAcceptReason, ElementAgenda* agenda)
+	internal unsafe static bool ComponentDeleteManipulator_AcceptElement(ComponentDeleteManipulator* d, ElementHandle* elHandle, WString* cantAcceptReason, ElementAgenda* agenda)
 	{
 		return true;
 	}
@@ -1086,17 +1087,17 @@ internal partial class Module1
 		return 32768;
 	}
 
-	internal unsafe static void qnr(TakeoffHandler* d)
+	internal unsafe static void DestroyTakeoffHandler(TakeoffHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void qns()
+	internal static void InitializeTakeoffHandler()
 	{
 		Module1.gxh = Module1.qnx();
 	}
 
-	internal unsafe static void qpc(TangentialNozzleDragManipulator* d)
+	internal unsafe static void DestroyTangentialNozzleDragManipulator(TangentialNozzleDragManipulator* d)
 	{
 		Module1.pfn((NozzleDragManipulator*)d);
 	}
@@ -1104,7 +1105,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x278 bytes and qqa.
 	/// </summary>
-	internal unsafe static TapDragManipulator* qqc()
+	internal unsafe static TapDragManipulator* NewTapDragManipulator()
 	{
 		TapDragManipulator* result2;
 		TapDragManipulator* ptr = (TapDragManipulator*)Module1.toh(0x278uL);
@@ -1132,27 +1133,27 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void qsb(TapHandler* d)
+	internal unsafe static void DestroyTapHandler(TapHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void qsc()
+	internal static void InitializeTapHandler()
 	{
 		Module1.hfk = Module1.qsh();
 	}
 
-	internal unsafe static void qtt(TeeDragManipulator* d)
+	internal unsafe static void DestroyTeeDragManipulator(TeeDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void qut(TeeHandler* d)
+	internal unsafe static void DestroyTeeHandler(TeeHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void quu()
+	internal static void InitializeTeeHandler()
 	{
 		Module1.hlc = Module1.quz();
 	}
@@ -1160,7 +1161,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x270 bytes and qvx.
 	/// </summary>
-	internal unsafe static TopworkDragManipulator* qvz()
+	internal unsafe static TopworkDragManipulator* NewTopworkDragManipulator()
 	{
 		TopworkDragManipulator* result2;
 		TopworkDragManipulator* ptr = (TopworkDragManipulator*)Module1.toh(0x270uL);
@@ -1188,27 +1189,27 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void qxz(TopworkHandler* d)
+	internal unsafe static void DestroyTopworkHandler(TopworkHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void qya()
+	internal static void InitializeTopworkHandler()
 	{
 		Module1.hrs = Module1.qyf();
 	}
 
-	internal unsafe static void qzq(TrayBendDragManipulator* d)
+	internal unsafe static void DestroyTrayBendDragManipulator(TrayBendDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void raq(TrayBendHandler* d)
+	internal unsafe static void DestroyTrayBendHandler(TrayBendHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void rar()
+	internal static void InitializeTrayBendHandler()
 	{
 		Module1.hxy = Module1.raw();
 	}
@@ -1216,7 +1217,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x250 bytes and rbu.
 	/// </summary>
-	internal unsafe static TrayCrossDragManipulator* rbw()
+	internal unsafe static TrayCrossDragManipulator* NewTrayCrossDragManipulator()
 	{
 		TrayCrossDragManipulator* result2;
 		TrayCrossDragManipulator* ptr = (TrayCrossDragManipulator*)Module1.toh(0x250uL);
@@ -1244,27 +1245,27 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void rdu(TrayCrossHandler* d)
+	internal unsafe static void DestroyTrayCrossHandler(TrayCrossHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void rdv()
+	internal static void InitializeTrayCrossHandler()
     {
 		Module1.iee = Module1.rea();
 	}
 
-    internal unsafe static void rfn(TrayLeftRightWyeDragManipulator* d)
+    internal unsafe static void DestroyTrayLeftRightWyeDragManipulator(TrayLeftRightWyeDragManipulator* d)
 	{
 		Module1.sdj((ComponentDragManipulator*)d);
 	}
 
-	internal unsafe static void rgn(TrayLeftRightWyeHandler* d)
+	internal unsafe static void DestroyTrayLeftRightWyeHandler(TrayLeftRightWyeHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void rgo()
+	internal static void InitializeTrayLeftRightWyeHandler()
 	{
 		Module1.ilw = Module1.rgt();
 	}
@@ -1272,7 +1273,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same pattern with 0x250 bytes and rhr.
 	/// </summary>
-	internal unsafe static TrayReducerDragManipulator* rht()
+	internal unsafe static TrayReducerDragManipulator* NewTrayReducerDragManipulator()
 	{
 		TrayReducerDragManipulator* result2;
 		TrayReducerDragManipulator* ptr = (TrayReducerDragManipulator*)Module1.toh(0x250uL);
@@ -1300,20 +1301,20 @@ internal partial class Module1
 		return result2;
 	}
 
-	internal unsafe static void rjs(TrayReducerHandler* d)
+	internal unsafe static void DestroyTrayReducerHandler(TrayReducerHandler* d)
 	{
 		Module1.tor((Type2Handler*)d);
 	}
 
-	internal static void rjt()
+	internal static void InitializeTrayReducerHandler()
 	{
 		Module1.iqq = Module1.rjy();
 	}
 
 	/// <summary>
-	/// Same pattern with 0x250 bytes and rky.
+	/// Same pattern with 0x250 bytes and rkw.
 	/// </summary>
-	internal unsafe static TrayTeeDragManipulator* rky()
+	internal unsafe static TrayTeeDragManipulator* NewTrayTeeDragManipulator()
 	{
 		TrayTeeDragManipulator* result2;
 		TrayTeeDragManipulator* ptr = (TrayTeeDragManipulator*)Module1.toh(0x250uL);

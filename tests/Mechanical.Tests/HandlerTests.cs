@@ -60,10 +60,11 @@ namespace Mechanical.Tests
 
         public static IEnumerable<object[]> Factories()
         {
-            string[] w = ("nms 250 nqc 250 oek 2D0 ohf 2C8 okf 250 osl 280 ovy 280 ozj 260 pjv 270 pnb 250 pqf 250 ptk 250 pzb 250 qcf 268 "
-                + "qgo 270 qjw 278 qqc 278 qvz 270 rbw 250 rht 250 rky 250 NewTrayUpDownTeeDragManipulator 250 NewValveDragManipulator 258 "
-                + "NewWyeDragManipulator 250 NewType66Handler 20 NewOPConeHandler 28 NewOPSolidHandler 28").Split(' ');
-            return Enumerable.Range(0, w.Length / 2).Select(i => new object[] { w[2 * i], w[2 * i + 1] });
+            string[] w = ("Closure 250 Cross 250 Equipment 2D0 FreeformNozzle 2C8 Generic 250 HvacLinear 280 HvacTrouser 280 "
+                + "MultiStage 260 Olet 270 OutletCross 250 OutletTee 250 PipeReturn 250 Reducer 250 RingSpacer 268 Support 270 "
+                + "Takeoff 278 Tap 278 Topwork 270 TrayCross 250 TrayReducer 250 TrayTee 250 TrayUpDownTee 250 Valve 258 Wye 250").Split(' ');
+            return Enumerable.Range(0, w.Length / 2).Select(i => new object[] { "New" + w[2 * i] + "DragManipulator", w[2 * i + 1] })
+                .Concat(new[] { new object[] { "NewType66Handler", "20" }, new object[] { "NewOPConeHandler", "28" }, new object[] { "NewOPSolidHandler", "28" } });
         }
 
         [Theory]
@@ -81,21 +82,21 @@ namespace Mechanical.Tests
 
         public static IEnumerable<object[]> Teardowns()
         {
-            // DestroyBaseType2Handler and DestroyEntry have nothing to end.
-            return ("nio niw nkb nlf nlg nos now nsa nvg nwg nxy nzk oak ocd ode ofz ohs oiz olr onj ooj oqa ora osg oup oyd pbi pda "
-                + "pea pip plu poz pse pvm pwx pyb qaz qed qfo qin qnr qpc qsb qtt qut qxz qzq raq rdu rfn rgn rjs ngb").Split(' ')
-                .Concat(typeof(M).GetMethods(Any).Select(m => m.Name)
-                    .Where(n => n.StartsWith("Destroy") && n != "DestroyBaseType2Handler" && n != "DestroyEntry"))
-                .Select(n => new object[] { n });
+            // DestroyBaseType2Handler, DestroyEntry and the string parts have nothing to end; DestroyWString has its own test.
+            string[] none = { "DestroyBaseType2Handler", "DestroyEntry", "DestroyCharAllocator", "DestroyStringBuffer", "DestroyWString" };
+            return typeof(M).GetMethods(Any)
+                .Where(m => m.Name == "nlf" || m.Name == "nos" || m.Name.StartsWith("Destroy") && !none.Contains(m.Name))
+                .Select(m => new object[] { m.Name, m.GetParameters()[0].ParameterType.GetElementType().FullName });
         }
 
         [Theory]
         [MemberData(nameof(Teardowns))]
-        public void TeardownEndsTheObject(string teardown)
+        public void TeardownEndsTheObject(string teardown, string type)
         {
-            MethodInfo method = Method(teardown);
+            Type kind = typeof(M).Assembly.GetType(type);
+            MethodInfo method = typeof(M).GetMethod(teardown, Any, null, new[] { kind.MakePointerType() }, null);
             void* block = Memory.Allocate(16);
-            Memory.SetKind(block, method.GetParameters()[0].ParameterType.GetElementType().Name);
+            Memory.SetKind(block, kind.Name);
             method.Invoke(null, new object[] { (IntPtr)block });
             Assert.Null(Memory.KindOf(block));
             Memory.Free(block);
@@ -113,22 +114,28 @@ namespace Mechanical.Tests
         }
 
         [Fact]
-        public void NiiAndNikHandOutTheOneBaseAndNozzleHandler()
+        public void BaseAndNozzleHandlerGettersHandOutOneEach()
         {
-            Assert.Equal("BaseType2Handler", Memory.KindOf(M.nii()));
-            Assert.Equal((IntPtr)M.nii(), (IntPtr)M.nii());
-            Assert.Equal("NozzleHandler", Memory.KindOf(M.nik()));
-            Assert.Equal((IntPtr)M.nik(), (IntPtr)M.nik());
+            Assert.Equal("BaseType2Handler", Memory.KindOf(M.GetBaseType2Handler()));
+            Assert.Equal((IntPtr)M.GetBaseType2Handler(), (IntPtr)M.GetBaseType2Handler());
+            Assert.Equal("NozzleHandler", Memory.KindOf(M.GetNozzleHandler()));
+            Assert.Equal((IntPtr)M.GetNozzleHandler(), (IntPtr)M.GetNozzleHandler());
         }
 
         [Fact]
         public void EachInitializerCachesAFreshIdInItsOwnField()
         {
-            string[] w = ("nox alb nsb asd ntl ayc nwh bep oal bnx odf btk oga cak oja chw ols cmc ook csb orb cyh ouq dfs "
-                + "oye dna pbj dtc peb dzo piq ejy plv ere ppa exn psf fdo pvn fjj qba fvq qee gbo qio gkp qns gxh qsc hfk quu hlc "
-                + "qya hrs rar hxy rdv iee rgo ilw rjt iqq InitializeTrayTeeHandler ixv InitializeTrayUpDownTeeHandler jdc "
-                + "InitializeValveHandler jsv InitializeWyeHandler jzy InitializeElbowHandler kiv InitializeLinearHandler kqf "
-                + "InitializeThreeDHandler kxo").Split(' ');
+            string[] w = ("InitializeClosureHandler alb InitializeCrossHandler asd ntl ayc InitializeEccentricReducerHandler bep "
+                + "InitializeElbowOffsetHandler bnx InitializeElbowOutletHandler btk InitializeEquipmentHandler cak "
+                + "InitializeFreeformNozzleHandler chw InitializeGenericHandler cmc InitializeHvacDiffuserHandler csb "
+                + "InitializeHvacEquipmentHandler cyh InitializeHvacLinearHandler dfs InitializeHvacTrouserHandler dna "
+                + "InitializeMultiStageHandler dtc InitializeNestedTeeHandler dzo InitializeNozzleHandler ejy InitializeOletHandler ere "
+                + "InitializeOutletCrossHandler exn InitializeOutletTeeHandler fdo InitializePipeReturnHandler fjj "
+                + "InitializeReducerHandler fvq InitializeRingSpacerHandler gbo InitializeSupportHandler gkp InitializeTakeoffHandler gxh "
+                + "InitializeTapHandler hfk InitializeTeeHandler hlc InitializeTopworkHandler hrs InitializeTrayBendHandler hxy "
+                + "InitializeTrayCrossHandler iee InitializeTrayLeftRightWyeHandler ilw InitializeTrayReducerHandler iqq "
+                + "InitializeTrayTeeHandler ixv InitializeTrayUpDownTeeHandler jdc InitializeValveHandler jsv InitializeWyeHandler jzy "
+                + "InitializeElbowHandler kiv InitializeLinearHandler kqf InitializeThreeDHandler kxo").Split(' ');
             FieldInfo[] fields = Enumerable.Range(0, w.Length / 2).Select(i => typeof(M).GetField(w[2 * i + 1], Any)).ToArray();
             object[] saved = fields.Select(f => f.GetValue(null)).ToArray();
             try
@@ -190,7 +197,7 @@ namespace Mechanical.Tests
             CBMIdList list = new CBMIdList();
             ScanCriteria scan = new ScanCriteria { modelRef = (DgnModelRef*)0x40 };
             ElementRefBase element = new ElementRefBase { elementId = 7 };
-            Assert.Equal(0, M.nfx(&element, &list, &scan));
+            Assert.Equal(0, M.AddElementToIdList(&element, &list, &scan));
             Assert.Equal(1, list.count);
             Assert.Equal(0x40, list.modelRefs[0]);
             Assert.Equal(7ul, list.elementIds[0]);
@@ -242,17 +249,17 @@ namespace Mechanical.Tests
         }
 
         [Fact]
-        public void WStringHelpersCopyIntoDAndReturnItAndNeiFreesIt()
+        public void WStringHelpersCopyIntoDAndReturnItAndDestroyFreesIt()
         {
             fixed (char* text = "pipe")
             {
                 WString source = new WString { chars = text }, assigned = new WString(), copied = new WString();
-                Assert.Equal((IntPtr)(&assigned), (IntPtr)M.nej(&assigned, &source));
-                Assert.Equal((IntPtr)(&copied), (IntPtr)M.neh(&copied, &source));
+                Assert.Equal((IntPtr)(&assigned), (IntPtr)M.AssignWString(&assigned, &source));
+                Assert.Equal((IntPtr)(&copied), (IntPtr)M.CopyWString(&copied, &source));
                 Assert.Equal("pipe", new string(assigned.chars));
                 Assert.Equal("pipe", new string(copied.chars));
                 char* chars = assigned.chars;
-                M.nei(&assigned);
+                M.DestroyWString(&assigned);
                 Assert.False(Memory.IsLive(chars));
                 Memory.Free(copied.chars);
             }
@@ -264,8 +271,8 @@ namespace Mechanical.Tests
             Assert.Equal(200ul, M.nmk(null));
             Assert.Equal(32768, M.qmh(null, null));
             Assert.Equal(32768, M.qmj(null, null, null, 0));
-            Assert.True(M.nij(null, null, 0));
-            Assert.True(M.qlz(null, null, null, null));
+            Assert.True(M.BaseType2Handler_ExposeChildren(null, null, 0));
+            Assert.True(M.ComponentDeleteManipulator_AcceptElement(null, null, null, null));
         }
     }
 }
