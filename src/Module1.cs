@@ -13,15 +13,8 @@ using Bentley.EC.Persistence;
 using Bentley.Building.Mechanical;
 using B = Bentley.Building.Mechanical.Api;
 
-#region APIs moved from other files to allow partitioned tracing
-
-
 [UnmanagedFunctionPointer(CallingConvention.StdCall)]
 public delegate void DisassociateNotificationPointer (References references);
-#endregion
-
-
-
 
 [UnmanagedFunctionPointer(CallingConvention.StdCall)]
 public delegate void IsExportingXMLPointer([MarshalAs(UnmanagedType.U1)] Boolean isImport);
@@ -33,32 +26,32 @@ public fixed byte associationData[128];
 }
 public enum BMECH_FenceModeEnum
 {
-BMECH_FenceMode_None = unchecked((int)(0)),
-BMECH_FenceMode_Overlap = unchecked((int)(1)),
-BMECH_FenceMode_Inside = unchecked((int)(2)),
-BMECH_FenceMode_ClipIn = unchecked((int)(3)),
-BMECH_FenceMode_ClipOut = unchecked((int)(4)),
-BMECH_FenceMode_Volume = unchecked((int)(5))
+BMECH_FenceMode_None = 0,
+BMECH_FenceMode_Overlap = 1,
+BMECH_FenceMode_Inside = 2,
+BMECH_FenceMode_ClipIn = 3,
+BMECH_FenceMode_ClipOut = 4,
+BMECH_FenceMode_Volume = 5
 }
 public enum BreakTypeEnum
 {
-BreakType_Dynamic = unchecked((int)(0)),
-BreakType_Standard = unchecked((int)(1)),
-BreakType_MergeColinear = unchecked((int)(2))
+BreakType_Dynamic = 0,
+BreakType_Standard = 1,
+BreakType_MergeColinear = 2
 }
 public enum DisciplineSwitchCapacityEnum
 {
-BMECH_DSC_PROMPT = unchecked((int)(0)),
-BMECH_DSC_NEVER = unchecked((int)(1)),
-BMECH_DSC_ALWAYS = unchecked((int)(2))
+BMECH_DSC_PROMPT = 0,
+BMECH_DSC_NEVER = 1,
+BMECH_DSC_ALWAYS = 2
 }
 public enum HvacTypeEnum
 {
-HVAC_DUCT = unchecked((int)(1)),
-HVAC_FITTING = unchecked((int)(2)),
-HVAC_DUCTEND = unchecked((int)(3)),
-HVAC_FLEX = unchecked((int)(5)),
-HVAC_GRID = unchecked((int)(6))
+HVAC_DUCT = 1,
+HVAC_FITTING = 2,
+HVAC_DUCTEND = 3,
+HVAC_FLEX = 5,
+HVAC_GRID = 6
 }
 public enum ModelChangeType
 {
@@ -67,11 +60,11 @@ MODEL_CHANGED_Modified
 }
 public enum StockElbowEnum
 {
-STOCKELBOW_90 = unchecked((int)(0)),
-STOCKELBOW_45 = unchecked((int)(1)),
-STOCKELBOW_60 = unchecked((int)(3)),
-STOCKELBOW_30 = unchecked((int)(2)),
-STOCKELBOW_CUSTOM = unchecked((int)(-1))
+STOCKELBOW_90 = 0,
+STOCKELBOW_45 = 1,
+STOCKELBOW_60 = 3,
+STOCKELBOW_30 = 2,
+STOCKELBOW_CUSTOM = -1
 }
 public unsafe partial struct hvacglobals
 {
@@ -151,81 +144,7 @@ public uint failIdx;
 public HvacFittingComparison* firstNote;
 public HvacFittingComparison* lastNote;
 }
-#region Module A_A_h
-#endregion
-#region Module bmechapi_bmechapi_h
-#endregion
-#region Module bmechcmds_bmcommands_h
-#endregion
-#region Module bwstring_h
-#endregion
-#region Module ConsumableItemsRules_h
-#endregion
-#region Module cstdarg
-#endregion
-#region Module dirent_h
-#endregion
-#region Module fsraw_h
-#endregion
-#region Module hvac_feature_rules_h
-#endregion
-#region Module hvacbreak_h
-#endregion
-#region Module hvaccallbckrouting_h
-#endregion
-#region Module hvaccmds_h_h_
-#endregion
-#region Module hvacdialogitems_HVACDialogItems_h
-#endregion
-#region Module hvacglobaldefs_h
-#endregion
-#region Module hvaching_h
-#endregion
-#region Module hvacloc_h
-#endregion
-#region Module hvacjoincmds_h
-#endregion
-#region Module hvacjoinmvcmds_h
-#endregion
-#region Module hvaclinecmds_h
-#endregion
-#region Module hvaclinetoolbase_h
-#endregion
-#region Module hvaclogging_h
-#endregion
-#region Module hvacsizechange_h
-#endregion
-#region Module hvacutil_h
-#endregion
-#region Module import_bmech_annotation_Annotations_h
-#endregion
-#region Module import_mts_mechanical_annotation_MechanicalAnnotations_h
-#endregion
-#region Module MemRequests_h
-#endregion
-#region Module moduletypes_h
-#endregion
-#region Module modelinfostructdef_h
-#endregion
-#region Module mts_hvac_MtHvacDuct_h
-#endregion
-#region Module mts_hvac_MtHvacFitting_h
-#endregion
-#region Module mts_hvac_MtHvacFlex_h
-#endregion
-#region Module olemdlerr_h
-#endregion
-#region Module plot_plot3d_h
-#endregion
-#region Module prefsparsecapi_h
-#endregion
-#region Module rmgrstatus_h
-#endregion
-#region Module route_routapi_h
-#endregion
 
-#region APIs moved to this file to allow partitioned tracing
-#endregion
 
 internal partial class Module1
 {
@@ -240,7 +159,7 @@ private const UnloadProgramReason UnloadReasonSkipPrefsTerminated = (UnloadProgr
 internal static unsafe void hvacPrefs_apply(int listId)
 {
     HVACGlobals_set(lkp);
-    dlmSystem_mdlFree((void*)lkp);
+    dlmSystem_mdlFree(lkp);
     lkp = null;
 }
 
@@ -255,7 +174,7 @@ internal static unsafe void hvacPrefs_close(int listId)
         hvacUtil_writePrefs();
         mdlState_startDefaultCommand();
     }
-    dlmSystem_mdlFree((void*)lkp);
+    dlmSystem_mdlFree(lkp);
     lkp = null;
 }
 
@@ -355,7 +274,7 @@ internal static unsafe hvacglobals* HVACGlobals_get()
 internal static unsafe void HVACGlobals_free()
 {
     if (lpd != null)
-        dlmSystem_mdlFree((void*)lpd);
+        dlmSystem_mdlFree(lpd);
     lpd = null;
 }
 
@@ -387,14 +306,14 @@ internal static unsafe bool HVACGlobals_getPrefsInitialized()
     return 0 != (lpd->bitmask1 & 0x1);
 }
 
-internal static unsafe DisciplineSwitchCapacityEnum swt()
+internal static unsafe DisciplineSwitchCapacityEnum HVACGlobals_getSwitchCapacity()
 {
     return lpd->switchCapacity;
 }
 
 internal static DisciplineSwitchCapacityEnum HVACGlobals_getAllowDisciplineSwitchCapacity()
 {
-    return swt();
+    return HVACGlobals_getSwitchCapacity();
 }
 
 internal static unsafe void hvacGraph_collectSameSizeConnections(void* pGraph, resizeconnections* pConnections, ulong sourceId, Bentley.DgnPlatform.DgnModelRef* srcModelRef, bool bUseConnectedFittingSize)
@@ -437,7 +356,7 @@ internal static double getCurrentRadius()
 internal static bool inHVACDiscipline()
 {
     B.NetworkSystemInfo sysInfo = B.BMECApi.Instance.NetworkSysInfo;
-    return (Bentley.Building.Mechanical.Components.BMdDiscipline)0 == sysInfo.DisciplineEnum;
+    return Bentley.Building.Mechanical.Components.BMdDiscipline.HVAC == sysInfo.DisciplineEnum;
 }
 
 internal static unsafe Bentley.ECN.IUICommand.EditActionPriority bmechEditAction_getPriority(BMechEditAction* action)
@@ -540,7 +459,7 @@ internal static unsafe void hvacManip_breakDuct()
         finally
         {
             if (!constructed)
-                tvg((void*)memory, 376ul);
+                tvg(memory, 376ul);
         }
         tvj((Bentley.DgnPlatform.DgnTool*)tool);
     }
@@ -557,7 +476,7 @@ internal static unsafe void hvacManip_breakDuct()
         finally
         {
             if (!constructed)
-                tvg((void*)memory, 320ul);
+                tvg(memory, 320ul);
         }
         tvj((Bentley.DgnPlatform.DgnTool*)tool);
     }
@@ -574,7 +493,7 @@ internal static unsafe void hvacManip_breakDuct()
         finally
         {
             if (!constructed)
-                tvg((void*)memory, 312ul);
+                tvg(memory, 312ul);
         }
         tvj((Bentley.DgnPlatform.DgnTool*)tool);
     }
@@ -593,7 +512,7 @@ internal static unsafe void hvacManip_joinDuct()
     finally
     {
         if (!constructed)
-            tvg((void*)memory, 384ul);
+            tvg(memory, 384ul);
     }
     tvj((Bentley.DgnPlatform.DgnTool*)tool);
 }
@@ -611,7 +530,7 @@ internal static unsafe void hvacManip_applySlope()
     finally
     {
         if (!constructed)
-            tvg((void*)memory, 400ul);
+            tvg(memory, 400ul);
     }
     tvj((Bentley.DgnPlatform.DgnTool*)tool);
 }
@@ -634,7 +553,7 @@ internal static void transferSupportRelationships(IECInstance newInstance, IECIn
     // new instance does not collide with the existing links.
     ChangeSet changeSet = new ChangeSet(false);
     foreach (IECRelationshipInstance relationship in relationships)
-        changeSet.Add(relationship, (ChangeSetElementState)2);
+        changeSet.Add(relationship, ChangeSetElementState.Deleted);
 
     if (0 != changeSet.Count)
         api.Persistence.CommitChangeSet(changeSet);
@@ -653,12 +572,12 @@ internal static void transferSupportRelationships(IECInstance newInstance, IECIn
         if (relationship.Source.InstanceId == oldInstance.InstanceId)
         {
             relationship.Source = newInstance;
-            changeSet.Add(relationship, (ChangeSetElementState)1);
+            changeSet.Add(relationship, ChangeSetElementState.New);
         }
         else if (relationship.Target.InstanceId == oldInstance.InstanceId)
         {
             relationship.Target = newInstance;
-            changeSet.Add(relationship, (ChangeSetElementState)1);
+            changeSet.Add(relationship, ChangeSetElementState.New);
         }
     }
 
@@ -697,8 +616,8 @@ internal static unsafe int copyPortEndPreps(void* pTarget, void* pSource)
 {
     B.BMECObject source = tgh(pSource);
     B.BMECObject target = tgh(pTarget);
-    if ((Bentley.Building.Mechanical.Components.BMdDiscipline)0 == source.NetworkSysInfo.DisciplineEnum
-        && (Bentley.Building.Mechanical.Components.BMdDiscipline)0 == target.NetworkSysInfo.DisciplineEnum
+    if (Bentley.Building.Mechanical.Components.BMdDiscipline.HVAC == source.NetworkSysInfo.DisciplineEnum
+        && Bentley.Building.Mechanical.Components.BMdDiscipline.HVAC == target.NetworkSysInfo.DisciplineEnum
         && source.Instance.ClassDefinition.Name == target.Instance.ClassDefinition.Name)
     {
         // The loop counts the target's ports and assumes the source has at least as many, which
