@@ -254,7 +254,7 @@ namespace Bentley.Building.Mechanical
 
                 // While a fence is used, the angle and port group is disabled. Unchecking the
                 // fence re-enables it.
-                _grpBottom.Enabled = !checkbox.Checked ? true : false;
+                _grpBottom.Enabled = !checkbox.Checked;
                 }
 
             }
@@ -404,7 +404,7 @@ namespace Bentley.Building.Mechanical
                 // Combo index 0 is Rigid and 1 is Flexible. The enum is offset by one, so Rigid is
                 // 1 and Flexible is 2, matching the reverse mapping in InitializeComponent.
                 HookupTypeEnum type = (HookupTypeEnum)(combobox.SelectedIndex + 1);
-                bool IsFlexible = (0 == combobox.SelectedIndex ? false : true);
+                bool IsFlexible = 0 != combobox.SelectedIndex;
 
                 _lblAllowable.Enabled = IsFlexible;
                 _txtAllowable.Enabled = IsFlexible;
@@ -412,8 +412,7 @@ namespace Bentley.Building.Mechanical
 
                 if(null != _typeChangedEvent)
                     {
-                    byte bIsFlexible = (HookupTypeEnum.Flexible == type) ? (byte)1 : (byte)0;
-                    _typeChangedEvent(this, (bIsFlexible != 0));
+                    _typeChangedEvent(this, HookupTypeEnum.Flexible == type);
                     }
 
                 // Switching to flexible can leave an incompatible port selected, so the selection
@@ -438,14 +437,12 @@ namespace Bentley.Building.Mechanical
                 {
                 if(null != _fenceModeChangedEvent)
                     {
-                    byte bIsOverlapMode = (1 == _cboFence.SelectedIndex) ? (byte)1 : (byte)0;
-                    _fenceModeChangedEvent(this, (bIsOverlapMode != 0));
+                    _fenceModeChangedEvent(this, 1 == _cboFence.SelectedIndex);
                     }
 
                 // The fence mode global is updated whether or not anyone listens. Index 1 means
                 // Overlap.
-                byte bIsOverlap = (1 == _cboFence.SelectedIndex) ? (byte)1 : (byte)0;
-                global::HVACGlobals.HookupToolFenceOverlap = bIsOverlap != 0;
+                global::HVACGlobals.HookupToolFenceOverlap = 1 == _cboFence.SelectedIndex;
                 }
             }
 
@@ -490,13 +487,13 @@ namespace Bentley.Building.Mechanical
                 // A port counts as invalid when flexible mode is on and the port does not accept a
                 // flexible connection, or when the whole combo is disabled. Invalid ports are
                 // drawn gray.
-                byte bIsInvalid = ((HookupTypeEnum.Flexible == type && false == portInfo.ValidFlexiblePort()) || !_cboTerminalPort.Enabled) ? (byte)1 : (byte)0;
+                bool bIsInvalid = (HookupTypeEnum.Flexible == type && false == portInfo.ValidFlexiblePort()) || !_cboTerminalPort.Enabled;
 
                 // In an owner-drawn list, the Selected state marks the item under the mouse while
                 // the list is open.
                 if(0 != (e.State & DrawItemState.Selected))//We are mousing over
                     {
-                    if(bIsInvalid != 0)
+                    if(bIsInvalid)
                         {
                         // A disabled or invalid port is never left selected. Selection jumps to
                         // the nearest valid flexible port before drawing, and the redraw then
@@ -532,7 +529,7 @@ namespace Bentley.Building.Mechanical
                 System.Drawing.RectangleF rectangle = e.Bounds;
                 System.Drawing.Brush brush;
 
-                if(bIsInvalid != 0)
+                if(bIsInvalid)
                     brush = System.Drawing.Brushes.Gray;
                 else
                     brush = System.Drawing.Brushes.Black;
@@ -771,8 +768,7 @@ namespace Bentley.Building.Mechanical
                 HookupTypeEnum type = (HookupTypeEnum)(_cboType.SelectedIndex + 1);
                 // With a single port there is nothing to choose, so the combo stays disabled.
                 // LockTerminalDevicePort also leaves a single-port list untouched.
-                byte bEnabled = (1 == _cboTerminalPort.Items.Count) ? (byte)0 : (byte)1;
-                _cboTerminalPort.Enabled = (bEnabled != 0);
+                _cboTerminalPort.Enabled = 1 != _cboTerminalPort.Items.Count;
                 // In flexible mode, GetNextAvailableIndex(-1) scans from index 0 for the first
                 // valid flexible port. It returns -1 when there is none, and the guard below skips
                 // the tooltip in that case.
@@ -818,8 +814,7 @@ namespace Bentley.Building.Mechanical
                     {
                     // Setting this to true disables the combo, so the value is the inverse of
                     // Enabled, as the getter also reads it.
-                    byte bEnabled = !value ? (byte)1 : (byte)0;
-                    _cboTerminalPort.Enabled = (bEnabled != 0);
+                    _cboTerminalPort.Enabled = !value;
                     }
                 }
             }
@@ -894,7 +889,7 @@ namespace Bentley.Building.Mechanical
         public bool AllowFenceOperations
             {
             // A fence counts only when the checkbox is both enabled and checked.
-            get { return (_ckbUseFence.Enabled && _ckbUseFence.Checked) ? (1 != 0) : (0 != 0); }
+            get { return _ckbUseFence.Enabled && _ckbUseFence.Checked; }
             }
 
 
@@ -939,7 +934,7 @@ namespace Bentley.Building.Mechanical
         /// </summary>
         public HookupToolSettings()
             {
-            bool destroy = false;
+            bool constructed = false;
             try
                 {
                 bool isSelectToolActive = global::mdlSelect.IsActive();
@@ -971,11 +966,11 @@ namespace Bentley.Building.Mechanical
 
                 // The flag marks successful construction. If anything above throws, the finally
                 // block disposes the partly built form.
-                destroy = true;
+                constructed = true;
                 }
             finally
                 {
-                if(!destroy)
+                if(!constructed)
                     base.Dispose(true);
                 }
             }
@@ -984,9 +979,9 @@ namespace Bentley.Building.Mechanical
         /// Destuctor for the tool settings dialogue
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.I1)]bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.I1)]bool disposing)
             {
-            if(A_0)
+            if(disposing)
                 {
                 try
                     {
@@ -1009,12 +1004,12 @@ namespace Bentley.Building.Mechanical
                     }
                 finally
                     {
-                    base.Dispose(A_0);
+                    base.Dispose(disposing);
                     }
                 }
             else
                 {
-                base.Dispose(A_0);
+                base.Dispose(disposing);
                 }
             }
         #endregion
