@@ -51,21 +51,21 @@ namespace Bentley.Building.Mechanical
         {
             Api.BMECApi instance = Api.BMECApi.Instance;
             IToolStateInstanceContainer stateContainer = instance.ToolStateInstanceContainer;
-            IToolStateInstance instance1 = stateContainer["AUTOFIT_CORNER_OPTION"];
+            IToolStateInstance optionInstance = stateContainer["AUTOFIT_CORNER_OPTION"];
             
-            if (null == instance1)
+            if (null == optionInstance)
             {
                 return null;
             }
 
             ICorneringOption currentOptions = null;
-            if ("0" == instance1.Value)
+            if ("0" == optionInstance.Value)
             {
                 ElbowCorneringOption elbowOption = new ElbowCorneringOption();
-                IToolStateInstance instance2 = stateContainer["AUTOFIT_ELBOW_RADIUS"];
-                if (null != instance2)
+                IToolStateInstance radiusInstance = stateContainer["AUTOFIT_ELBOW_RADIUS"];
+                if (null != radiusInstance)
                 {
-                    int radiusType = instance.FittingManager.GetElbowRadiusTypeIndex(instance2.Value);
+                    int radiusType = instance.FittingManager.GetElbowRadiusTypeIndex(radiusInstance.Value);
                     // A negative index, meaning the radius text was not found, falls back to the
                     // first radius type.
                     if (0 > radiusType)
@@ -74,55 +74,55 @@ namespace Bentley.Building.Mechanical
                     }
                     elbowOption.RadiusType = radiusType;
                 }
-                IToolStateInstance instance3 = stateContainer["AUTOFIT_ELBOW_ANGLE"];
-                if (null != instance3)
+                IToolStateInstance angleInstance = stateContainer["AUTOFIT_ELBOW_ANGLE"];
+                if (null != angleInstance)
                 {
                     // Other angle values keep the constructor default of 90.
-                    if ("90" == instance3.Value)
+                    if ("90" == angleInstance.Value)
                     {
                         elbowOption.StockElbow = StockElbowEnum.STOCKELBOW_90;
                     }
-                    else if ("45" == instance3.Value)
+                    else if ("45" == angleInstance.Value)
                     {
                         elbowOption.StockElbow = StockElbowEnum.STOCKELBOW_45;
                     }
                 }
-                // instance1 is reused here, and the corner option value is no longer needed after
-                // this point.
-                instance1 = stateContainer["AUTOFIT_ELBOW_PLACE_TRIM"];
-                if (null != instance1)
+                // optionInstance is reused here, and the corner option value is no longer needed
+                // after this point.
+                optionInstance = stateContainer["AUTOFIT_ELBOW_PLACE_TRIM"];
+                if (null != optionInstance)
                 {
-                    elbowOption.PlaceTrimmed = GetBooleanValue(instance1.Value);
+                    elbowOption.PlaceTrimmed = GetBooleanValue(optionInstance.Value);
                 }
                 currentOptions = elbowOption;
             }
-            else if ("1" == instance1.Value)
+            else if ("1" == optionInstance.Value)
             {
                 BendCorneringOption bendOption = new BendCorneringOption();
-                IToolStateInstance instance4 = stateContainer["AUTOFIT_BEND_RADIUS"];
-                if (null != instance4)
+                IToolStateInstance bendInstance = stateContainer["AUTOFIT_BEND_RADIUS"];
+                if (null != bendInstance)
                 {
-                    bendOption.Radius = GetDoubleValue(instance4.Value);
+                    bendOption.Radius = GetDoubleValue(bendInstance.Value);
                 }
-                instance4 = stateContainer["AUTOFIT_BEND_RADIUS_FACTOR"];
-                if (null != instance4)
+                bendInstance = stateContainer["AUTOFIT_BEND_RADIUS_FACTOR"];
+                if (null != bendInstance)
                 {
-                    bendOption.RadiusFactor = GetDoubleValue(instance4.Value);
+                    bendOption.RadiusFactor = GetDoubleValue(bendInstance.Value);
                 }
-                instance4 = stateContainer["AUTOFIT_BEND_LENGTH_TO"];
-                if (null != instance4)
+                bendInstance = stateContainer["AUTOFIT_BEND_LENGTH_TO"];
+                if (null != bendInstance)
                 {
-                    bendOption.LengthToBend = GetDoubleValue(instance4.Value);
+                    bendOption.LengthToBend = GetDoubleValue(bendInstance.Value);
                 }
-                instance4 = stateContainer["AUTOFIT_BEND_LENGTH_AFTER"];
-                if (null != instance4)
+                bendInstance = stateContainer["AUTOFIT_BEND_LENGTH_AFTER"];
+                if (null != bendInstance)
                 {
-                    bendOption.LengthAfterBend = GetDoubleValue(instance4.Value);
+                    bendOption.LengthAfterBend = GetDoubleValue(bendInstance.Value);
                 }
-                instance1 = stateContainer["AUTOFIT_BEND_WELD"];
-                if (null != instance1)
+                optionInstance = stateContainer["AUTOFIT_BEND_WELD"];
+                if (null != optionInstance)
                 {
-                    bendOption.PlaceWeld = GetBooleanValue(instance1.Value);
+                    bendOption.PlaceWeld = GetBooleanValue(optionInstance.Value);
                 }
                 currentOptions = bendOption;
             }
