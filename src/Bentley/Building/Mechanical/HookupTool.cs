@@ -192,7 +192,7 @@ namespace Bentley.Building.Mechanical
                     }
                     map.Add("COMPONENT_SHAPE", shape);
                     instanceList = api.RunSpecQuery(instance.ClassDefinition, map, context.Specification, false, "");
-                    if (null != (object)instanceList && 0 != instanceList.Count)
+                    if (null != instanceList && 0 != instanceList.Count)
                     {
                         // The first spec match replaces the caller's instance. Values written
                         // above stay only on the discarded instance.
@@ -224,7 +224,7 @@ namespace Bentley.Building.Mechanical
                 updateGraphics = args.Instance.FindPropertyValue("UPDATE_GRAPHICS", true, false, false);
                 // UPDATE_GRAPHICS may be absent on some classes, so the flag is set only when the
                 // property is found.
-                if (null != (object)updateGraphics)
+                if (null != updateGraphics)
                 {
                     updateGraphics.NativeValue = true;
                 }
@@ -272,12 +272,12 @@ namespace Bentley.Building.Mechanical
                 }
             }
             joints.Clear();
-            IDisposable disposableList = (object)joints as IDisposable;
+            IDisposable disposableList = joints as IDisposable;
             if (disposableList != null)
             {
                 disposableList.Dispose();
             }
-            IDisposable disposableArgs = (object)relatedArgs as IDisposable;
+            IDisposable disposableArgs = relatedArgs as IDisposable;
             if (disposableArgs != null)
             {
                 disposableArgs.Dispose();
