@@ -32,7 +32,7 @@ namespace OPModeler
             {
                 if (!constructed)
                 {
-                    tog((void*)memory, 592ul);
+                    tog(memory, 592ul);
                 }
             }
         }
@@ -68,7 +68,7 @@ namespace OPModeler
             {
                 if (!constructed)
                 {
-                    delete((void*)memory, 32ul);
+                    delete(memory, 32ul);
                 }
             }
             // Runs after the try block, so it also runs when the allocation failed and the handler
@@ -99,7 +99,7 @@ namespace OPModeler
             {
                 if (!constructed)
                 {
-                    delete((void*)memory, 40ul);
+                    delete(memory, 40ul);
                 }
             }
             // Links the new handler to the handler returned by trl; this also runs when the
@@ -129,7 +129,7 @@ namespace OPModeler
             {
                 if (!constructed)
                 {
-                    delete((void*)memory, 40ul);
+                    delete(memory, 40ul);
                 }
             }
             top((Handler*)handler, (Handler*)tri());
@@ -159,7 +159,7 @@ namespace OPModeler
             {
                 if (!constructed)
                 {
-                    tog((void*)memory, 600ul);
+                    tog(memory, 600ul);
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace OPModeler
             {
                 if (!constructed)
                 {
-                    tog((void*)memory, 592ul);
+                    tog(memory, 592ul);
                 }
             }
         }
@@ -221,7 +221,7 @@ namespace OPModeler
                 {
                     if (!constructed)
                     {
-                        delete((void*)memory, 16ul);
+                        delete(memory, 16ul);
                     }
                 }
                 // If the allocation failed, kdo stays null, so the next call tries again.

@@ -60,8 +60,6 @@ internal partial class Module1
 
 	internal unsafe static void createPortArrow(DPoint3d* pOrigin, RotMatrix* pOrientation, double dimension, int index)
     {
-        // The arrow uses half of dimension, so a dimension of 10.0 passes 5.0 on to nhf.
-        double num = dimension * 0.5;
         // A transient already held in msTransientElmP is freed before a new arrow is drawn, so
         // only one port arrow is shown at a time. The first 8 bytes are read as a long, so any
         // non-zero value there counts as a live transient.
@@ -72,7 +70,8 @@ internal partial class Module1
         // The last argument is always index % 4 + 3. For index 0..3 it gives 3..6, and index 5
         // gives 4. C# % keeps the sign of the left side, so index -1 gives 2 and index -3 gives 0.
         // The cast to uint never sees a negative value, because the smallest result is -3 + 3 = 0.
-        Module1.nhf(pOrigin, pOrientation, 0, num, (uint)(index % 4 + 3));
+        // The arrow uses half of dimension, so a dimension of 10.0 passes 5.0 on to nhf.
+        Module1.nhf(pOrigin, pOrientation, 0, dimension * 0.5, (uint)(index % 4 + 3));
     }
 
 	internal unsafe static BaseType2Handler* GetBaseType2Handler()
@@ -161,7 +160,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static ulong nmk(PointDragManipulator* d)
 	{
-		return (ulong)200u;
+		return 200;
 	}
 
 	/// <summary>
@@ -213,7 +212,7 @@ internal partial class Module1
 			// to the caller, so it must not be freed here.
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -268,7 +267,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -369,7 +368,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x2D0uL);
+				Module1.tog(ptr, 0x2D0uL);
 			}
 		}
 		return result2;
@@ -411,7 +410,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x2C8uL);
+				Module1.tog(ptr, 0x2C8uL);
 			}
 		}
 		return result2;
@@ -462,7 +461,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -571,7 +570,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x280uL);
+				Module1.tog(ptr, 0x280uL);
 			}
 		}
 		return result2;
@@ -634,7 +633,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x280uL);
+				Module1.tog(ptr, 0x280uL);
 			}
 		}
 		return result2;
@@ -679,7 +678,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x260uL);
+				Module1.tog(ptr, 0x260uL);
 			}
 		}
 		return result2;
@@ -745,7 +744,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x270uL);
+				Module1.tog(ptr, 0x270uL);
 			}
 		}
 		return result2;
@@ -786,7 +785,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -827,7 +826,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -868,7 +867,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -919,7 +918,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -960,7 +959,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x268uL);
+				Module1.tog(ptr, 0x268uL);
 			}
 		}
 		return result2;
@@ -1006,7 +1005,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x270uL);
+				Module1.tog(ptr, 0x270uL);
 			}
 		}
 		return result2;
@@ -1056,7 +1055,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x278uL);
+				Module1.tog(ptr, 0x278uL);
 			}
 		}
 		return result2;
@@ -1127,7 +1126,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x278uL);
+				Module1.tog(ptr, 0x278uL);
 			}
 		}
 		return result2;
@@ -1183,7 +1182,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x270uL);
+				Module1.tog(ptr, 0x270uL);
 			}
 		}
 		return result2;
@@ -1239,7 +1238,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -1295,7 +1294,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
@@ -1336,7 +1335,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				Module1.tog((void*)ptr, 0x250uL);
+				Module1.tog(ptr, 0x250uL);
 			}
 		}
 		return result2;
